@@ -31,6 +31,15 @@ public static class Host
         foreach (string mode in new[] { "简单休闲", "困难修仙", "简单修仙", "困难休闲" }) Make(mode, paihangPanel, typeof(Text));
         Engine.MakePrefab(helpPanel);
         Engine.MakePrefab(paihangPanel);
+        GameObject energy = Make("energy", null, typeof(Text));
+        GameObject enemy = Box(Make("enemy", null, typeof(enemyMove), typeof(Rigidbody2D), typeof(BoxCollider2D)), "enemy", 0.4f);
+        GameObject apple = Box(Make("apple", null, typeof(appleAction), typeof(BoxCollider2D)), "apple", 0.4f);
+        GameObject wall = Box(Make("wall", null, typeof(BoxCollider2D)), "wall", 0.5f);
+        GameObject gameOverPanel = Make("gameOverPanel", null);
+        foreach (string text in new[] { "scoreTxt", "moshiTxt", "newRecord", "noteTxt" }) Make(text, gameOverPanel, typeof(Text));
+        Make("returnBth", gameOverPanel, typeof(Button), typeof(returnBth));
+        Make("againBth", gameOverPanel, typeof(Button), typeof(ClickHandler));
+        foreach (GameObject prefab in new[] { energy, enemy, apple, wall, gameOverPanel }) Engine.MakePrefab(prefab);
 
         Engine.scenes["start"] = () =>
         {
@@ -45,6 +54,22 @@ public static class Host
             Make("exitBth", canvas, typeof(Button), typeof(exitBth));
             Make("isSlowToggle", canvas, typeof(Toggle), typeof(isSlowToggle)).GetComponent<Toggle>().isOn = true;
         };
+        Engine.scenes["run"] = () =>
+        {
+            Make("Main Camera", null, typeof(Camera)).tag = "MainCamera";
+            GameObject canvas = Make("Canvas", null);
+            Make("EnergyPanel", canvas);
+            Make("TimePanel", canvas, typeof(Text));
+            Make("ScorePanel", canvas, typeof(Text));
+            GameObject player = Box(Make("player", null, typeof(playerMove), typeof(Rigidbody2D), typeof(BoxCollider2D)), "Untagged", 0.4f);
+            player.transform.position = new Vector3(0, -3, 0);
+            playerMove move = player.GetComponent<playerMove>();
+            move.Energy = energy;
+            move.enemy = enemy;
+            move.apple = apple;
+            move.wall = wall;
+            move.gameOverPanel = gameOverPanel;
+        };
         SceneManager.LoadScene("start");
         while (Engine.Step()) { }
     }
@@ -57,6 +82,20 @@ public static class Host
         return obj;
     }
 
+    static GameObject Box(GameObject obj, string tag, float size)
+    {
+        obj.tag = tag;
+        obj.GetComponent<BoxCollider2D>().size = new Vector2(size, size);
+        return obj;
+    }
+
+    // One frame with a single touch.
+    static void Touch(TouchPhase phase, float x, float y)
+    {
+        Input.touches = new[] { new Touch { phase = phase, position = new Vector2(x, y) } };
+        Engine.Step();
+    }
+
     /// <summary>
     /// click NAME, toggle NAME, wait SECONDS, key left|right|up|down|none, space, tap, swipe left|right|up|down.
     /// Each runs its frames, then one more, and another when a scene was loaded, so that it has started.
@@ -65,6 +104,7 @@ public static class Host
     {
         string[] words = command.Trim().Split(' ', 2);
         string arg = words.Length > 1 ? words[1] : "";
+        int x = arg == "left" ? -1 : arg == "right" ? 1 : 0, y = arg == "down" ? -1 : arg == "up" ? 1 : 0;
         switch (words[0])
         {
             case "click":
@@ -77,14 +117,33 @@ public static class Host
             case "wait":
                 for (int i = 1; i < Math.Round(float.Parse(arg, CultureInfo.InvariantCulture) / Time.deltaTime); i++) Engine.Step();
                 break;
+            case "key":
+                Input.horizontal = x;
+                Input.vertical = y;
+                break;
+            case "space":
+                Input.keyDown = KeyCode.Space;
+                Engine.Step();
+                Input.keyDown = KeyCode.None;
+                break;
+            case "tap":
+                Touch(TouchPhase.Began, 0, 0);
+                Touch(TouchPhase.Ended, 0, 0);
+                break;
+            case "swipe":
+                Touch(TouchPhase.Began, 0, 0);
+                Touch(TouchPhase.Moved, x * 100, y * 100);
+                Touch(TouchPhase.Ended, x * 100, y * 100);
+                break;
             default:
                 Console.WriteLine("unknown command: " + command);
                 return;
         }
+        Input.touches = new Touch[0];
         while (Engine.Step()) { }
     }
 
-    // The screen as text: the scene, each Text with its text, each button and toggle.
+    // The screen as text: the scene, each Text with its text, each button and toggle, each box and the camera.
     public static string Show()
     {
         StringBuilder screen = new StringBuilder("== scene " + Engine.sceneName + "\n");
@@ -95,6 +154,10 @@ public static class Host
             if (obj.GetComponent<Button>() != null) screen.Append("button " + obj.name + "\n");
             Toggle toggle = obj.GetComponent<Toggle>();
             if (toggle != null) screen.Append("toggle " + obj.name + (toggle.isOn ? " on" : " off") + "\n");
+            Vector3 at = obj.transform.position;
+            if (obj.GetComponent<BoxCollider2D>() != null) screen.Append(FormattableString.Invariant($"box {obj.name} ({at.x:F2}, {at.y:F2})\n"));
+            Camera camera = obj.GetComponent<Camera>();
+            if (camera != null) screen.Append(FormattableString.Invariant($"camera size {camera.orthographicSize:F2}\n"));
         }
         return screen.ToString();
     }

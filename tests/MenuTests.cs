@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -99,8 +98,9 @@ public class MenuTests
     public void ModeButtonsSetTheCountsAndLoadTheGame(string button, int apples, int enemies, int walls)
     {
         Start();
-        Assert.Throws<KeyNotFoundException>(() => Host.Do("click " + button));
+        Host.Do("click " + button);
         Assert.Equal((apples, enemies, walls), (Data.appleNum, Data.enemyNum, Data.wallNum));
+        Assert.Equal("run", Engine.sceneName);
     }
 
     [Fact]
