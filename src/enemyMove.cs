@@ -74,12 +74,11 @@ public class enemyMove : MonoBehaviour
                 GameObject go = hit.collider.gameObject;
                 if(go.CompareTag("wall")|| go.CompareTag("enemy"))
                 {
-                    // When blocked, turns onto the other axis. x and y are absolute values, so
-                    // they are never negative and the new heading is always +1.
+                    // When blocked, turns onto the other axis, toward the player's side of it.
                     if (direction.x != 0f)
                     {
                         direction.x = 0f;
-                        if(y>0)
+                        if(player.transform.position.y > transform.position.y)
                         {
                             direction.y = 1f;
                         }
@@ -90,7 +89,7 @@ public class enemyMove : MonoBehaviour
                     } else if (direction.y != 0f)
                     {
                         direction.y = 0f;
-                        if(x>0)
+                        if(player.transform.position.x > transform.position.x)
                         {
                             direction.x = 1f;
                         }

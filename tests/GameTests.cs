@@ -150,6 +150,19 @@ public class GameTests
     }
 
     [Fact]
+    public void EnemyBlockedByAWallTurnsTowardThePlayerBelow()
+    {
+        Play("easyBth");
+        Place(player, 2.5f, 3);
+        GameObject enemy = Put(move.enemy, -5, 1);
+        Put(move.wall, -4.3f, 1);
+        Host.Do("wait 0.1");
+        Vector2 velocity = enemy.GetComponent<Rigidbody2D>().velocity;
+        Assert.Equal(0f, velocity.x);
+        Assert.Equal(-1.2f, velocity.y, 3);
+    }
+
+    [Fact]
     public void GameOverShowsTheScoreModeRecordAndNote()
     {
         Play("easyBth");
