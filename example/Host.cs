@@ -29,8 +29,6 @@ public static class Host
         GameObject helpPanel = Make("helpPanel", null, typeof(Text));
         GameObject paihangPanel = Make("paihangPanel", null);
         foreach (string mode in new[] { "简单休闲", "困难修仙", "简单修仙", "困难休闲" }) Make(mode, paihangPanel, typeof(Text));
-        Engine.MakePrefab(helpPanel);
-        Engine.MakePrefab(paihangPanel);
         GameObject energy = Make("energy", null, typeof(Text));
         GameObject enemy = Box(Make("enemy", null, typeof(enemyMove), typeof(Rigidbody2D), typeof(BoxCollider2D)), "enemy", 0.4f);
         GameObject apple = Box(Make("apple", null, typeof(appleAction), typeof(BoxCollider2D)), "apple", 0.4f);
@@ -39,7 +37,7 @@ public static class Host
         foreach (string text in new[] { "scoreTxt", "moshiTxt", "newRecord", "noteTxt" }) Make(text, gameOverPanel, typeof(Text));
         Make("returnBth", gameOverPanel, typeof(Button), typeof(returnBth));
         Make("againBth", gameOverPanel, typeof(Button), typeof(ClickHandler));
-        foreach (GameObject prefab in new[] { energy, enemy, apple, wall, gameOverPanel }) Engine.MakePrefab(prefab);
+        foreach (GameObject prefab in new[] { helpPanel, paihangPanel, energy, enemy, apple, wall, gameOverPanel }) Engine.MakePrefab(prefab);
 
         Engine.scenes["start"] = () =>
         {
