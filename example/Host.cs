@@ -61,6 +61,10 @@ public static class Host
             Make("ScorePanel", canvas, typeof(Text));
             GameObject player = Box(Make("player", null, typeof(playerMove), typeof(Rigidbody2D), typeof(BoxCollider2D)), "Untagged", 0.4f);
             player.transform.position = new Vector3(0, -3, 0);
+            Border(-3.35f, 0, 1, 12);
+            Border(3.35f, 0, 1, 12);
+            Border(0, -5.55f, 8, 1);
+            Border(0, 5.15f, 8, 1);
             playerMove move = player.GetComponent<playerMove>();
             move.Energy = energy;
             move.enemy = enemy;
@@ -85,6 +89,15 @@ public static class Host
         obj.tag = tag;
         obj.GetComponent<BoxCollider2D>().size = new Vector2(size, size);
         return obj;
+    }
+
+    // A wall along an edge of the field, where the jump's clamp ends; it keeps the player and the enemies inside.
+    static void Border(float x, float y, float width, float height)
+    {
+        GameObject border = Make("border", null, typeof(BoxCollider2D));
+        border.tag = "wall";
+        border.transform.position = new Vector3(x, y, 0);
+        border.GetComponent<BoxCollider2D>().size = new Vector2(width, height);
     }
 
     // One frame with a single touch.

@@ -9,7 +9,7 @@ public class GameTests
     GameObject player;
     playerMove move;
 
-    // Starts a game from the menu; with clear, the field holds only the player.
+    // Starts a game from the menu; with clear, the field holds only the player and its edges.
     void Play(string button, bool clear = true, bool fast = false)
     {
         MenuTests.Start();
@@ -22,7 +22,8 @@ public class GameTests
         Engine.Step();
     }
 
-    static List<GameObject> Tagged(string tag) => Engine.objects.Where(o => o.CompareTag(tag)).ToList();
+    // The copies of a prefab, leaving out the field's edges.
+    static List<GameObject> Tagged(string tag) => Engine.objects.Where(o => o.CompareTag(tag) && o.name.EndsWith("(Clone)")).ToList();
 
     static void Place(GameObject obj, float x, float y) => obj.transform.position = new Vector3(x, y, 0);
 
@@ -81,6 +82,9 @@ public class GameTests
         GameObject wall = Put(move.wall, 0, 1);
         Host.Do("wait 1");
         Assert.InRange(wall.transform.position.y - player.transform.position.y, 0.45f, 0.5f);
+        Host.Do("key down");
+        Host.Do("wait 3");
+        Assert.InRange(player.transform.position.y, -4.85f, -4.8f);
         Assert.Equal(4, move.energyNum);
     }
 
@@ -101,9 +105,10 @@ public class GameTests
         Assert.Equal(-2.6f, player.transform.position.x, 1);
         Assert.Equal(2, move.energyNum);
         move.energyNum = 0;
+        Host.Do("swipe right");
         Host.Do("tap");
         Host.Do("space");
-        Assert.InRange(player.transform.position.x, -2.9f, -2.7f);
+        Assert.InRange(player.transform.position.x, -2.5f, -2.3f);
     }
 
     [Fact]
@@ -210,9 +215,7 @@ public class GameTests
     public void LaterNotesOverrideEarlierOnes()
     {
         Play("easyBth");
-        foreach (int dx in new[] { -1, 0, 1 })
-            foreach (int dy in new[] { -1, 0, 1 })
-                if (dx != 0 || dy != 0) Put(move.wall, dx, dy);
+        Place(player, -2.6f, -4.8f);
         Assert.Equal("躲在角落的我瑟瑟发抖~", Lose());
         Play("easyBth");
         Put(move.wall, 1, 0);
