@@ -101,9 +101,9 @@ public class enemyMove : MonoBehaviour
 
                 }
             }
-             // Multiplied by the deltaTime of this one frame, so the stored velocity changes with
-             // frame rate. For example, 60 × 1 × 0.016 ≈ 0.96 units per second.
-             movement = new Vector2(moveSpeed * direction.x * Time.deltaTime, moveSpeed * direction.y * Time.deltaTime);
+             // Multiplied by the fixed physics step, so the velocity is the same at any frame rate.
+             // For example, 60 × 1 × 0.02 = 1.2 units per second.
+             movement = new Vector2(moveSpeed * direction.x * Time.fixedDeltaTime, moveSpeed * direction.y * Time.fixedDeltaTime);
 
             
 

@@ -129,7 +129,7 @@ public class playerMove : MonoBehaviour
                     Vector2 endTouch = Input.touches[0].position - startTouch;
                     if ((endTouch).sqrMagnitude < touchDist)
                     {
-                        if (energyNum>0)
+                        if (energyNum>0 && (x != 0 || y != 0))
                         {
                             spendEnergyTime = 0f;
                             energyNum--;
@@ -213,8 +213,8 @@ public class playerMove : MonoBehaviour
 
 
 
-            // Scaled by this frame's deltaTime, as in enemyMove.
-            movement = new Vector2(speed * x * Time.deltaTime, speed * y * Time.deltaTime);//moving(pc);
+            // Scaled by the fixed physics step, as in enemyMove.
+            movement = new Vector2(speed * x * Time.fixedDeltaTime, speed * y * Time.fixedDeltaTime);//moving(pc);
 
 
 

@@ -145,6 +145,7 @@ public class GameTests
     public void EnemiesChaseAtTheMenuSpeedAndTurnWhenBlocked()
     {
         Play("easyBth", false, true);
+        Time.deltaTime = 0.01f;
         foreach (GameObject obj in Tagged("wall").Concat(Tagged("apple"))) MonoBehaviour.Destroy(obj);
         Place(player, 2.5f, 4.3f);
         Host.Do("wait 0.1");

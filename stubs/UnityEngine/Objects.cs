@@ -129,6 +129,7 @@ namespace UnityEngine
             destroyed.Clear();
             sceneName = sceneToLoad = null;
             Screen.height = 1920;
+            Time.deltaTime = 0.02f;
             Input.touches = new Touch[0];
             Input.horizontal = Input.vertical = 0;
             Input.keyDown = KeyCode.None;

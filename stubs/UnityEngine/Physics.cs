@@ -66,7 +66,7 @@ namespace UnityEngine
                 BoxCollider2D box = obj.GetComponent<BoxCollider2D>();
                 if (body == null || box == null) continue;
                 Vector3 from = obj.transform.position;
-                Vector3 to = from + new Vector3(body.velocity.x * Time.deltaTime, body.velocity.y * Time.deltaTime, 0);
+                Vector3 to = from + new Vector3(body.velocity.x * Time.fixedDeltaTime, body.velocity.y * Time.fixedDeltaTime, 0);
                 List<BoxCollider2D> met = Boxes().Where(other => other != box && Overlap(box, to, other)).ToList();
                 if (met.All(other => Overlap(box, from, other))) obj.transform.position = to;
                 foreach (BoxCollider2D other in met)

@@ -50,7 +50,9 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float deltaTime => 0.02f;
+        // The host's frame; physics steps by the fixed one.
+        public static float deltaTime = 0.02f;
+        public static float fixedDeltaTime => 0.02f;
     }
 
     public static class Random
