@@ -14,9 +14,9 @@ public class isSlowToggle : MonoBehaviour
         toggle.onValueChanged.AddListener(OnChanged);
         // The saved choice is restored only after onClick has run its first-start setup and set
         // isInit.
-        if (PlayerPrefs.GetInt("isInit") == (int)(1))
+        if (PlayerPrefs.GetInt("isInit") == 1)
         {
-            if (PlayerPrefs.GetInt("isSlow") == (int)(1))
+            if (PlayerPrefs.GetInt("isSlow") == 1)
             {
                 // Setting isOn after the listener is added calls OnChanged when the value actually
                 // changes, which also updates dataSave.

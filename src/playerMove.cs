@@ -105,7 +105,7 @@ public class playerMove : MonoBehaviour
             Destroy(EnergyPanel.transform.GetChild(i).gameObject);
         for (int i = 0; i < e; i++)
         {
-            GameObject pool = (GameObject)Instantiate(Energy);
+            GameObject pool = Instantiate(Energy);
             pool.transform.SetParent(EnergyPanel.transform);
             
         }
