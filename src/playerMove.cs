@@ -88,9 +88,9 @@ public class playerMove : MonoBehaviour
 
     void addApple()
     {
-        float w_x = Random.Range(-2.6f, 2.6f);
-        float w_y = Random.Range(-4.6f, 4.2f);
-        Vector3 pos = new Vector3(w_x, w_y, 0);
+        float a_x = Random.Range(-2.6f, 2.6f);
+        float a_y = Random.Range(-4.6f, 4.2f);
+        Vector3 pos = new Vector3(a_x, a_y, 0);
         Instantiate(apple, pos, Quaternion.AngleAxis(0, Vector3.forward));
     }
     
@@ -105,8 +105,8 @@ public class playerMove : MonoBehaviour
             Destroy(EnergyPanel.transform.GetChild(i).gameObject);
         for (int i = 0; i < e; i++)
         {
-            GameObject pool = Instantiate(Energy);
-            pool.transform.SetParent(EnergyPanel.transform);
+            GameObject icon = Instantiate(Energy);
+            icon.transform.SetParent(EnergyPanel.transform);
             
         }
     }
@@ -126,8 +126,8 @@ public class playerMove : MonoBehaviour
                 }
                 if (Input.touches[0].phase == TouchPhase.Ended)
                 {
-                    Vector2 endTouch = Input.touches[0].position - startTouch;
-                    if ((endTouch).sqrMagnitude < touchDist)
+                    Vector2 swipe = Input.touches[0].position - startTouch;
+                    if (swipe.sqrMagnitude < touchDist)
                     {
                         if (energyNum>0 && (x != 0 || y != 0))
                         {
@@ -136,12 +136,12 @@ public class playerMove : MonoBehaviour
                             // The jump moves jump units along the current heading. The result is
                             // clamped to the field: x between -2.6 and 2.6, y between -4.8 and
                             // 4.4.
-                            Vector3 pool = transform.position + new Vector3(x * jump, y * jump, 0);
-                            if (pool.x > 2.6f) pool.x = 2.6f;
-                            if (pool.x < -2.6f) pool.x = -2.6f;
-                            if (pool.y > 4.4f) pool.y = 4.4f;
-                            if (pool.y < -4.8f) pool.y = -4.8f;
-                            transform.position = pool;
+                            Vector3 target = transform.position + new Vector3(x * jump, y * jump, 0);
+                            if (target.x > 2.6f) target.x = 2.6f;
+                            if (target.x < -2.6f) target.x = -2.6f;
+                            if (target.y > 4.4f) target.y = 4.4f;
+                            if (target.y < -4.8f) target.y = -4.8f;
+                            transform.position = target;
                         }
                         
                     }
@@ -149,20 +149,20 @@ public class playerMove : MonoBehaviour
                 }
                 else if (Input.touches[0].phase == TouchPhase.Moved)
                 {
-                    Vector2 endTouch = Input.touches[0].position - startTouch;
-                    if (endTouch.sqrMagnitude > touchDist)
+                    Vector2 swipe = Input.touches[0].position - startTouch;
+                    if (swipe.sqrMagnitude > touchDist)
                     {
-                        if (System.Math.Abs(endTouch.x) > System.Math.Abs(endTouch.y))
+                        if (System.Math.Abs(swipe.x) > System.Math.Abs(swipe.y))
                         {
                             y = 0f;
-                            if (endTouch.x > 0) x = 1f;
+                            if (swipe.x > 0) x = 1f;
 
                             else x = -1f;
                         }
                         else
                         {
                             x = 0f;
-                            if (endTouch.y > 0) y = 1f;
+                            if (swipe.y > 0) y = 1f;
                             else y = -1f;
                         }
                     }
@@ -227,12 +227,12 @@ public class playerMove : MonoBehaviour
                     {
                         energyNum--;
                         spendEnergyTime = 0f;
-                        Vector3 pool = transform.position + new Vector3(x * jump, y * jump, 0);
-                        if (pool.x > 2.6f) pool.x = 2.6f;
-                        if (pool.x < -2.6f) pool.x = -2.6f;
-                        if (pool.y > 4.4f) pool.y = 4.4f;
-                        if (pool.y < -4.8f) pool.y = -4.8f;
-                        transform.position = pool;
+                        Vector3 target = transform.position + new Vector3(x * jump, y * jump, 0);
+                        if (target.x > 2.6f) target.x = 2.6f;
+                        if (target.x < -2.6f) target.x = -2.6f;
+                        if (target.y > 4.4f) target.y = 4.4f;
+                        if (target.y < -4.8f) target.y = -4.8f;
+                        transform.position = target;
                     }
                     
 
@@ -333,18 +333,18 @@ public class playerMove : MonoBehaviour
     {
 
 
-        string tempPaipHang = PlayerPrefs.GetString(moshi);
+        string savedPaiHang = PlayerPrefs.GetString(moshi);
         string newPaiHang = string.Empty;
         // The saved string ends with a newline, so the split has five parts; only the first four
         // are used.
-        string[] paiHangArr=tempPaipHang.Split(new char[] { '\n' });
+        string[] paiHangArr=savedPaiHang.Split(new char[] { '\n' });
         string[] newArr = new string[] { "0 0.0s", "0 0.0s", "0 0.0s", "0 0.0s" };
         bool isChanged = false;
         for(int i = 0;i<4;i++)
         {
-            string[] pool = paiHangArr[i].Split(new char[]{' '});
+            string[] entry = paiHangArr[i].Split(new char[]{' '});
             // Throws if the saved entry is not in "number time" form.
-            if(score>int.Parse(pool[0])||(score == int.Parse(pool[0])&& spendTime<float.Parse(pool[1].Replace("s",string.Empty))) )
+            if(score>int.Parse(entry[0])||(score == int.Parse(entry[0])&& spendTime<float.Parse(entry[1].Replace("s",string.Empty))) )
             {
                 isChanged = true;
                 string addString = score.ToString() + " " + spendTime.ToString("f2") + "s";
@@ -401,7 +401,7 @@ public class playerMove : MonoBehaviour
     {
         // Casts rays in all eight directions (the zero direction is also tried). More than 4 wall
         // hits counts as cornered.
-        int flag=0;                                    //用于检测墙是否被摧毁
+        int wallHits=0;                                    //用于检测墙是否被摧毁
         GameObject noteTxt = GameObject.Find("noteTxt");
         for (int i=-1;i<2;i++)
         {
@@ -417,12 +417,12 @@ public class playerMove : MonoBehaviour
                     {
                         noteTxt.GetComponent<Text>().text="做人，不能太贪。";
                     }
-                    if (go.CompareTag("wall")) flag++;
+                    if (go.CompareTag("wall")) wallHits++;
                 }
             }
         }
         // The later checks overwrite earlier ones, so the last matching check decides the note.
-        if(flag>4)
+        if(wallHits>4)
         {
             noteTxt.GetComponent<Text>().text="躲在角落的我瑟瑟发抖~";
         }
