@@ -316,7 +316,7 @@ public class playerMove : MonoBehaviour
 
                     addPaiHang(moshi);
                    
-                    doSomeThing();
+                    showNote();
                     break;
             }
 
@@ -397,7 +397,7 @@ public class playerMove : MonoBehaviour
     }
 
 
-    void doSomeThing()
+    void showNote()
     {
         // Casts rays in all eight directions (the zero direction is also tried). More than 4 wall
         // hits counts as cornered.
